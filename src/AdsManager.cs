@@ -187,7 +187,7 @@ public class AdsManager : MonoBehaviour
 	{
 		if(isSignedInToPlayGames)
 		{
-			PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER");
+			PlayGamesPlatform.Instance.ShowLeaderboardUI(GPGSIds.leaderboard_high_scores);
 		}
 		else
 		{
@@ -202,7 +202,7 @@ public class AdsManager : MonoBehaviour
 		if (PlayGamesPlatform.Instance.localUser.authenticated)
 		{
 			// Update the leaderboard with a new score
-			PlayGamesPlatform.Instance.ReportScore(score, "LEADERBOARD_ID_PLACEHOLDER", (bool success) => {});
+			PlayGamesPlatform.Instance.ReportScore(score, GPGSIds.leaderboard_high_scores, (bool success) => {});
 		}
 	}
 

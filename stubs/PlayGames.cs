@@ -1,0 +1,61 @@
+// Stand-in for Google Play Games sign-in and leaderboards: the device's player signs in without a
+// network, and the best score of each leaderboard is kept in memory.
+using System;
+using System.Collections.Generic;
+using GooglePlayGames.BasicApi;
+
+namespace GooglePlayGames.BasicApi
+{
+	public class PlayGamesClientConfiguration
+	{
+		public class Builder
+		{
+			public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration();
+		}
+	}
+}
+
+namespace GooglePlayGames
+{
+	public class LocalUser
+	{
+		public bool authenticated;
+	}
+
+	public class PlayGamesPlatform
+	{
+		/// <summary>The player signed in on this device; null when there is none.</summary>
+		public static string devicePlayer = "player";
+		public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
+		public static bool DebugLogEnabled;
+
+		public static PlayGamesPlatform Instance { get; private set; }
+
+		public readonly LocalUser localUser = new LocalUser();
+
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
+		{
+			Instance = new PlayGamesPlatform();
+		}
+
+		public static void Activate()
+		{
+		}
+
+		public void Authenticate(Action<bool> callback, bool silent)
+		{
+			localUser.authenticated = devicePlayer != null;
+			callback(localUser.authenticated);
+		}
+
+		public void ReportScore(long score, string board, Action<bool> callback)
+		{
+			if (!scores.TryGetValue(board, out long best) || score > best)
+				scores[board] = score;
+			callback(true);
+		}
+
+		public void ShowLeaderboardUI(string board) =>
+			Console.WriteLine("leaderboard " + board + ": " + (scores.TryGetValue(board, out long best) ? devicePlayer + " " + best : "no scores"));
+	}
+}
