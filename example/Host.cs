@@ -220,7 +220,7 @@ public static class Host
 					break;
 			}
 		}
-		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
 		{
 			Console.WriteLine("missing or bad argument: " + line);
 		}

@@ -322,6 +322,8 @@ namespace UnityEngine
 				Destroy(t.gameObject);
 			go.destroyed = true;
 			Refresh(go);
+			foreach (var c in go.components)
+				c.destroyed = true;
 			go.transform.parent?.children.Remove(go.transform);
 			objects.Remove(go);
 			routines.RemoveAll(r => r.owner.gameObject == go);
