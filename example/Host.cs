@@ -61,8 +61,8 @@ public static class Host
 		var spawner = gameplay.AddComponent<BottlesSpawner>();
 		spawner.respawnParticles = Make("RespawnParticles", gameplay);
 		spawner.spawnPoints = Enumerable.Range(0, 6).Select(i => Make("SpawnPoint" + i, gameplay).transform).ToArray();
-		foreach (var point in spawner.spawnPoints)
-			point.position = new Vector3(Array.IndexOf(spawner.spawnPoints, point) - 2.5f, 0, 10);
+		for (int i = 0; i < spawner.spawnPoints.Length; i++)
+			spawner.spawnPoints[i].position = new Vector3(i - 2.5f, 0, 10);
 		spawner.bonusrespawnInterval = 1;
 		spawner.bottleSpawnInterval = 0.1f;
 		spawner.allBottles = Enumerable.Range(0, 9).Select(i => MakeBottle("Bottle" + i, gameplay)).ToArray();
