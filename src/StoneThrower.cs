@@ -36,9 +36,9 @@ public class StoneThrower : MonoBehaviour
         releasePoint = Camera.main.ScreenToWorldPoint(releasePoint);
         Vector3 direction = releasePoint - startPoint;
         // The swipe length becomes z. Dividing by the hold time gives units per second, and only x
-        // reaches the stone.
+        // reaches the stone. A release in the frame of the press counts as one frame held.
         direction.z = direction.magnitude;
-        direction = direction / (Time.time - startTime);
+        direction = direction / Mathf.Max(Time.time - startTime, Time.deltaTime);
 
         // No stones are thrown once time is up, though the swipe is still measured.
         if (!GameManager.getInstance.isTimesUp)
@@ -51,8 +51,9 @@ public class StoneThrower : MonoBehaviour
             GameManager.getInstance.stoneStartID++;
             newstone.GetComponent<Stone>().stoneID = GameManager.getInstance.stoneStartID;
 
-            // x is negated to match the scene's facing.
-            newstone.GetComponent<Rigidbody>().velocity = new Vector3(direction.x * -1f, Time.deltaTime * 330f, throwSpeed * Time.deltaTime);
+            // x is negated to match the scene's facing. y and z scale by the fixed physics step, not the
+            // frame's time, so a throw is the same at any frame rate.
+            newstone.GetComponent<Rigidbody>().velocity = new Vector3(direction.x * -1f, Time.fixedDeltaTime * 330f, throwSpeed * Time.fixedDeltaTime);
         }
     }
 

@@ -90,6 +90,11 @@ public class Jobs : Session
 		Assert.Equal(1, stone.GetComponent<Stone>().stoneID);
 		Assert.Equal("(-1.00, 6.60, 10.00)", stone.GetComponent<Rigidbody>().velocity.ToString());
 		Assert.Contains("sound: Swipe", Printed());
+
+		EngineLoop.frameLength = 0.05f;
+		Run("swipe 300 100 320 400 0.2");
+		stone = GameObject.FindGameObjectsWithTag("Stone").Last();
+		Assert.Equal("(-1.00, 6.60, 10.00)", stone.GetComponent<Rigidbody>().velocity.ToString());
 	}
 
 	[Fact]

@@ -38,6 +38,8 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+
+		public static float Max(float a, float b) => Math.Max(a, b);
 	}
 
 	public static class Random
@@ -52,6 +54,7 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
+		public static float fixedDeltaTime => 0.02f;
 	}
 
 	public static class Input
