@@ -170,7 +170,7 @@ public class AdsManager : MonoBehaviour
 	void SignInCallback(bool success)
 	{
 		// Only this flag gates the leaderboard UI; a failed sign-in leaves it false and the next
-		// ShowPlayGameLeaderboards retries sign-in.
+		// ShowPlayGameLeaderboards retries sign-in with the login dialog.
 		isSignedInToPlayGames = success;
 	}
 
@@ -191,7 +191,8 @@ public class AdsManager : MonoBehaviour
 		}
 		else
 		{
-			SignInToPlayGamesServices();
+			// Not silent: a player who never signed in can only do so through the login dialog.
+			PlayGamesPlatform.Instance.Authenticate(SignInCallback, false);
 		}
 	}
 

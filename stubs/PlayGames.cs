@@ -1,5 +1,6 @@
 // Stand-in for Google Play Games sign-in and leaderboards: the device's player signs in without a
-// network, and the best score of each leaderboard is kept in memory.
+// network, silently once they have let the game sign in, else through the login dialog (a printed
+// line), and the best score of each leaderboard is kept in memory.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
@@ -26,6 +27,8 @@ namespace GooglePlayGames
 	{
 		/// <summary>The player signed in on this device; null when there is none.</summary>
 		public static string devicePlayer = "player";
+		/// <summary>Whether that player has let this game sign in, which a silent sign-in needs.</summary>
+		public static bool consented = true;
 		public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 		public static bool DebugLogEnabled;
 
@@ -44,7 +47,12 @@ namespace GooglePlayGames
 
 		public void Authenticate(Action<bool> callback, bool silent)
 		{
-			localUser.authenticated = devicePlayer != null;
+			if (!silent && devicePlayer != null)
+			{
+				Console.WriteLine("sign-in dialog: " + devicePlayer + " signs in");
+				consented = true;
+			}
+			localUser.authenticated = devicePlayer != null && consented;
 			callback(localUser.authenticated);
 		}
 

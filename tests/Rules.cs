@@ -175,14 +175,15 @@ public class Rules : Session
 	}
 
 	[Fact]
-	public void LeaderboardsWhileSignedOutSignsInInsteadOfShowing()
+	public void LeaderboardsWhileSignedOutSignsInThroughTheDialogInsteadOfShowing()
 	{
-		PlayGamesPlatform.devicePlayer = null;
+		PlayGamesPlatform.consented = false;
 		Start();
-		PlayGamesPlatform.devicePlayer = "player";
 
 		Run("tap Title OnClickLeaderboards", "wait 0.5");
-		Assert.DoesNotContain("leaderboard", Printed());
+		string printed = Printed();
+		Assert.Contains("sign-in dialog", printed);
+		Assert.DoesNotContain("leaderboard", printed);
 		Assert.True(PlayGamesPlatform.Instance.localUser.authenticated);
 
 		Run("tap Title OnClickLeaderboards", "wait 0.5");

@@ -28,6 +28,7 @@ public abstract class Session : IDisposable
 		Advertisement.result = ShowResult.Finished;
 		AdsManager.OnCompleteRewardVideo = AdsManager.OnCancelRewardVideo = null;
 		PlayGamesPlatform.devicePlayer = "player";
+		PlayGamesPlatform.consented = true;
 		PlayGamesPlatform.scores.Clear();
 		Console.SetOut(output);
 	}
