@@ -432,11 +432,17 @@ public class AdsManager : MonoBehaviour
 		string screenShotPath = Application.persistentDataPath + "/" + screenShotName;
 
 		// On Android CaptureScreenshot writes a relative name into persistentDataPath, matching
-		// screenShotPath; the file is written at end of frame, so it may not exist yet when Share
-		// runs.
+		// screenShotPath; the file is written at end of frame, so Share waits until it exists.
 		ScreenCapture.CaptureScreenshot (screenShotName);
 
 
+		StartCoroutine(ShareWhenWritten(text, screenShotPath));
+	}
+
+	System.Collections.IEnumerator ShareWhenWritten(string text, string screenShotPath)
+	{
+		while (!System.IO.File.Exists(screenShotPath))
+			yield return null;
 		Share(text,screenShotPath,gameTitle, string.Empty);
 	}
 
