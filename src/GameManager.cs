@@ -122,7 +122,7 @@ public class GameManager : MonoBehaviour
         if(level < 10)
         {
             target = myscore + (level * 20);
-        }else if(level > 10 && level < 20)
+        }else if(level >= 10 && level < 20)
         {
             target = myscore + (level * 15);
         }else
@@ -156,7 +156,7 @@ public class GameManager : MonoBehaviour
         if(level < 10)
         {
             maxAllowedTime = 60;
-        }else if(level > 10 && level < 20)
+        }else if(level >= 10 && level < 20)
         {
             maxAllowedTime = 55;
         }
