@@ -81,13 +81,13 @@ public class GameplayHandler : MonoBehaviour
 
 
     /// <summary>
-    /// The loop runs while startTime &lt;= max, so a 60 s level waits 61 ticks. The fill drops
-    /// below 0, which Unity clamps.
+    /// The loop runs while startTime &lt; max, so a 60 s level waits 60 ticks and the fill
+    /// drains to 0.
     /// </summary>
     IEnumerator UpdateTimer()
     {
         int maxAllowedTime = GameManager.getInstance.GetCurrentLevelTime();
-        while (startTime <= maxAllowedTime)
+        while (startTime < maxAllowedTime)
         {
             startTime += 1;
             yield return new WaitForSeconds(1);

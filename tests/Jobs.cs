@@ -156,9 +156,9 @@ public class Jobs : Session
 		for (int i = 0; i < 6; i++)
 			Hit();
 
-		Run("wait 60");
+		Run("wait 59");
 		Assert.True(Shown("TimesUp"));
-		Assert.Equal(0, GameObject.Find("TimerBar").GetComponent<Image>().fillAmount);
+		Assert.Equal(0, GameObject.Find("TimerBar").GetComponent<Image>().fillAmount, 5);
 		Assert.False(Shown("LevelCleared"));
 		Run("wait 2");
 		Assert.True(Shown("LevelCleared"));
