@@ -25,7 +25,7 @@ namespace GooglePlayGames
 
 	public class PlayGamesPlatform
 	{
-		/// <summary>The player signed in on this device; null when there is none.</summary>
+		/// <summary>The player signed in on this device.</summary>
 		public static string devicePlayer = "player";
 		/// <summary>Whether that player has let this game sign in, which a silent sign-in needs.</summary>
 		public static bool consented = true;
@@ -47,12 +47,12 @@ namespace GooglePlayGames
 
 		public void Authenticate(Action<bool> callback, bool silent)
 		{
-			if (!silent && devicePlayer != null)
+			if (!silent)
 			{
 				Console.WriteLine("sign-in dialog: " + devicePlayer + " signs in");
 				consented = true;
 			}
-			localUser.authenticated = devicePlayer != null && consented;
+			localUser.authenticated = consented;
 			callback(localUser.authenticated);
 		}
 

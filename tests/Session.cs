@@ -27,7 +27,6 @@ public abstract class Session : IDisposable
 		Advertisement.ready = false;
 		Advertisement.result = ShowResult.Finished;
 		AdsManager.OnCompleteRewardVideo = AdsManager.OnCancelRewardVideo = null;
-		PlayGamesPlatform.devicePlayer = "player";
 		PlayGamesPlatform.consented = true;
 		PlayGamesPlatform.scores.Clear();
 		Console.SetOut(output);
