@@ -11,7 +11,7 @@ public class GameplayHandler : MonoBehaviour
     public Image feedback,timerBar;
     public GameObject timesUp,bonusLevel;
     public Sprite good, perfect;
-    private float startTime;
+    private float elapsedTime;
 
     /// <summary>
     /// Runs each time the gameplay UI is enabled. LevelPopup toggles it off and on to start a
@@ -21,7 +21,7 @@ public class GameplayHandler : MonoBehaviour
     {
         timesUp.SetActive(false);
         int level = PlayerPrefs.GetInt("playerlevel", 1);
-        startTime = 0.0f;
+        elapsedTime = 0.0f;
         currentLevel.text = "Level\n" + level;
 
         // The coroutine reads the level time before its first yield, so playerlevel must already
@@ -81,15 +81,15 @@ public class GameplayHandler : MonoBehaviour
 
 
     /// <summary>
-    /// The loop runs while startTime &lt; max, so a 60 s level waits 60 ticks and the fill
+    /// The loop runs while elapsedTime &lt; max, so a 60 s level waits 60 ticks and the fill
     /// drains to 0.
     /// </summary>
     IEnumerator UpdateTimer()
     {
         int maxAllowedTime = GameManager.getInstance.GetCurrentLevelTime();
-        while (startTime < maxAllowedTime)
+        while (elapsedTime < maxAllowedTime)
         {
-            startTime += 1;
+            elapsedTime += 1;
             yield return new WaitForSeconds(1);
 
             timerBar.fillAmount -= 1.0f / maxAllowedTime;
