@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.IO;
 using ChartboostSDK;
 
 using GoogleMobileAds.Api;
@@ -439,9 +441,9 @@ public class AdsManager : MonoBehaviour
 		StartCoroutine(ShareWhenWritten(text, screenShotPath));
 	}
 
-	System.Collections.IEnumerator ShareWhenWritten(string text, string screenShotPath)
+	IEnumerator ShareWhenWritten(string text, string screenShotPath)
 	{
-		while (!System.IO.File.Exists(screenShotPath))
+		while (!File.Exists(screenShotPath))
 			yield return null;
 		Share(text,screenShotPath,gameTitle, string.Empty);
 	}
