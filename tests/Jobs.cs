@@ -198,7 +198,7 @@ public class Jobs : Session
 		PlayGamesPlatform.scores[GPGSIds.leaderboard_high_scores] = 5;
 		Start("wait 1", "tap Title OnClickLeaderboards", "wait 0.5");
 
-		Assert.Contains("leaderboard YOUR_LEADERBOARD_ID: player 5", Printed());
+		Assert.Contains("leaderboard " + GPGSIds.leaderboard_high_scores + ": player 5", Printed());
 	}
 
 	[Fact]

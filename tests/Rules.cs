@@ -187,7 +187,7 @@ public class Rules : Session
 		Assert.True(PlayGamesPlatform.Instance.localUser.authenticated);
 
 		Run("tap Title OnClickLeaderboards", "wait 0.5");
-		Assert.Contains("leaderboard YOUR_LEADERBOARD_ID", Printed());
+		Assert.Contains("leaderboard " + GPGSIds.leaderboard_high_scores, Printed());
 	}
 
 	[Fact]
