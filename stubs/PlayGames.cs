@@ -26,7 +26,7 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform
 	{
 		/// <summary>The player signed in on this device.</summary>
-		public static string devicePlayer = "player";
+		const string devicePlayer = "player";
 		/// <summary>Whether that player has let this game sign in, which a silent sign-in needs.</summary>
 		public static bool consented = true;
 		public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();

@@ -205,12 +205,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The host's side of the engine: runs frames of one length, 50 a second unless a test sets
-	/// another, and tears a scene down.
+	/// The host's side of the engine: runs frames of one length, the fixed physics step unless a
+	/// test sets another, and tears a scene down.
 	/// </summary>
 	public static class EngineLoop
 	{
-		public static float frameLength = 0.02f;
+		public static float frameLength = Time.fixedDeltaTime;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Routine> routines = new List<Routine>();
 		internal static double time;
@@ -258,7 +258,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Destroys every object and sets the clock back to 0 and the frame rate to 50.</summary>
+		/// <summary>Destroys every object and sets the clock back to 0 and the frame length to the fixed step.</summary>
 		public static void Reset()
 		{
 			foreach (var g in objects.Where(g => g.transform.parent == null).ToArray())
@@ -267,7 +267,7 @@ namespace UnityEngine
 			routines.Clear();
 			time = 0;
 			Time.time = Time.deltaTime = 0;
-			frameLength = 0.02f;
+			frameLength = Time.fixedDeltaTime;
 		}
 
 		static MonoBehaviour[] Live() => objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.live).ToArray();
